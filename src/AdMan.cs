@@ -317,7 +317,7 @@ public class AdMan : MonoBehaviour
 	public void StartVideoAd()
 	{
 		//Deber checkear si el video ya esta cargado
-		if(Advertisement.isReady(null))
+		if(Advertisement.isReady("rewardedVideoZone"))
 		{
 			//Muesto el video
 			Advertisement.Show("rewardedVideoZone", new ShowOptions{resultCallback = result => 
